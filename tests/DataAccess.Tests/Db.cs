@@ -46,10 +46,10 @@ namespace DataAccess.Tests
         /// </summary>
         public static void Bill(string id, string dt, int vcNo, params string[] lines)
         {
-            Bill(id, dt, vcNo, "L1", "S1", lines);
+            BillAt(id, dt, vcNo, "L1", "S1", lines);
         }
 
-        public static void Bill(string id, string dt, int vcNo, string loc, string sec, params string[] lines)
+        public static void BillAt(string id, string dt, int vcNo, string loc, string sec, params string[] lines)
         {
             string sql = string.Format("INSERT INTO Billmast (BillMastId, BillNo, Pfix, VcNo, Sfix, Dt, TNo, VcTypeSubId, NomastId, LocId, SecId) "
                 + "VALUES ('{0}', 'R{2}', 'R', {2}, '', '{1}', {2}, 'RCPT', 'N1', '{3}', '{4}'); ", id, dt, vcNo, loc.Replace("'", "''"), sec);
