@@ -4,8 +4,8 @@ using System.Data;
 namespace Common
 {
     /// <summary>
-    /// A machine's support log: table SupportLog, keyed on SupportLogId. A row added without a key
-    /// gets one when it is posted.
+    /// A machine's support log: table SupportLog, keyed on SupportLogId. Rows added without a key
+    /// get one each when they are posted, so the key is not enforced while rows are added.
     /// </summary>
     public class SupportLogDS : DataSet
     {
@@ -13,11 +13,11 @@ namespace Common
         {
             DataTable table = Tables.Add("SupportLog");
             DataColumn key = table.Columns.Add("SupportLogId", typeof(string));
-            key.DefaultValue = string.Empty;
             table.Columns.Add("MachineName", typeof(string));
             table.Columns.Add("LogDt", typeof(DateTime));
             table.Columns.Add("Remarks", typeof(string));
             table.PrimaryKey = new DataColumn[] { key };
+            EnforceConstraints = false;
         }
     }
 }

@@ -21,14 +21,20 @@ namespace DataAccess.Tests
             unkeyed["MachineName"] = "till-2";
             unkeyed["Remarks"] = "paper low";
             log.Tables["SupportLog"].Rows.Add(unkeyed);
+            DataRow secondUnkeyed = log.Tables["SupportLog"].NewRow();
+            secondUnkeyed["MachineName"] = "till-3";
+            log.Tables["SupportLog"].Rows.Add(secondUnkeyed);
 
             Assert.True(new SupportLogDB().post(log, EntryEnum.Regular));
 
             string newKey = (string)unkeyed["SupportLogId"];
+            string secondKey = (string)secondUnkeyed["SupportLogId"];
             Assert.NotEqual("", newKey);
+            Assert.NotEqual(newKey, secondKey);
             Assert.Equal("printer jam", Db.Scalar("SELECT Remarks FROM SupportLog WHERE SupportLogId = 'K1'").ToString());
             Assert.Equal("till-2", Db.Scalar("SELECT MachineName FROM SupportLog WHERE SupportLogId = '" + newKey + "'").ToString());
-            Assert.Equal(2L, Db.Scalar("SELECT COUNT(*) FROM HOUpdate WHERE TableName = 'SupportLog' AND Action = 'I' AND KeyValue IN ('K1', '" + newKey + "')"));
+            Assert.Equal("till-3", Db.Scalar("SELECT MachineName FROM SupportLog WHERE SupportLogId = '" + secondKey + "'").ToString());
+            Assert.Equal(3L, Db.Scalar("SELECT COUNT(*) FROM HOUpdate WHERE TableName = 'SupportLog' AND Action = 'I' AND KeyValue IN ('K1', '" + newKey + "', '" + secondKey + "')"));
             Assert.False(log.HasChanges());
         }
 
