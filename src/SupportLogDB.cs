@@ -42,8 +42,8 @@ namespace DataAccess{
                 if (sqlTran != null)
                     sqlTran.Dispose();
 			}
-			// Failures throw a DALException instead, so true is the only value returned.
-			return true;
+			// Failures throw a DALException; an entry other than Regular is not posted and gives false.
+			return entry == EntryEnum.Regular;
 		}
 	}
 }

@@ -39,6 +39,18 @@ namespace DataAccess.Tests
         }
 
         [Fact]
+        public void PostOfAnotherEntryThanRegularSavesNothingAndReportsIt()
+        {
+            SupportLogDS log = new SupportLogDS();
+            log.Tables["SupportLog"].Rows.Add("K1", "till-1", DateTime.Now, "printer jam");
+
+            Assert.False(new SupportLogDB().post(log, (EntryEnum)1));
+
+            Assert.Equal(0L, Db.Scalar("SELECT COUNT(*) FROM SupportLog"));
+            Assert.True(log.HasChanges());
+        }
+
+        [Fact]
         public void PostOfAnExistingKeyThrowsAndSavesNothing()
         {
             Db.Scalar("INSERT INTO SupportLog (SupportLogId, MachineName) VALUES ('K1', 'till-1')");
