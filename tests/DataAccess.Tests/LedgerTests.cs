@@ -6,7 +6,7 @@ using Xunit;
 namespace DataAccess.Tests
 {
     /// <summary>
-    /// The ledgers and balances of AccountDB.2.cs, on a year that starts on 2026-04-01 and a
+    /// The ledgers and balances of AccountDB.Ledgers.cs, on a year that starts on 2026-04-01 and a
     /// period of 5 to 10 April.
     /// </summary>
     public class LedgerTests
