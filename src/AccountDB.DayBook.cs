@@ -46,7 +46,7 @@ namespace DataAccess
             LocDB loc = new LocDB();
           // The view is chosen from locId alone. When locId is "#ALL", the view is whatever
           // getIsCore returns for that value.
-          int  cb = loc.getIsCore(locId);
+          int  isCore = loc.getIsCore(locId);
             // Every CASE below asks one question: is this row folded into a summary line? Folded
             // rows blank their detail fields with '' or 0, so rows that differ only in those
             // fields land in the same group and their amounts add up. The same condition is
@@ -228,7 +228,7 @@ namespace DataAccess
              " then BILLVCNO else 0 END ) AS MAXBILLVCNO "; 
             // 1 picks DayBookViewCore, and any other value picks DayBookView. Both views must
             // expose every column named above.
-            if (cb == 1)
+            if (isCore == 1)
             {
                 strQuery += " FROM DayBookViewCore "+strdblock;
             }
@@ -494,7 +494,7 @@ namespace DataAccess
             // The query runs on a connection obtained here, which is disposed in the finally block
             // even when execution throws, so a failed query does not leave the connection open.
             DataBase objEnterpriseDB; DataSet dsDayBook;
-            System.Data.IDbConnection objConnection;
+            IDbConnection objConnection;
             objEnterpriseDB = new DataBase();
             objConnection = objEnterpriseDB.GetConnection();
             try
