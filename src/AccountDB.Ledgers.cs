@@ -75,12 +75,12 @@ namespace DataAccess
             string strSql = "SELECT Account.AcMastId,Account.Pfix As AcPfix, Account.Account,Account.AccountK,SUM(Trig_DayAc.Dr) As Dr, SUM(Trig_DayAc.Cr) AS Cr "
              + "  FROM Account " + Common.Settings.dbNoLockString + " INNER JOIN  Trig_DayAc " + Common.Settings.dbNoLockString + " ON Account.AcMastId = Trig_DayAc.AcHeadId "
              + " WHERE " + condiString + " group by Account.AcMastId,Account.Pfix, Account.Account,Account.Accountk order by Account.Account";
-            DataSet dataTable = new DataSet();
+            DataSet dataSet;
             DataBase accessDB = new DataBase();
             IDbConnection connection = accessDB.GetConnection();
             try
             {
-                dataTable = accessDB.ExecuteDataset(connection, CommandType.Text, strSql);
+                dataSet = accessDB.ExecuteDataset(connection, CommandType.Text, strSql);
             }
             finally
             {
@@ -88,7 +88,7 @@ namespace DataAccess
                     connection.Dispose();
             }
 
-            return dataTable;
+            return dataSet;
         }
 
         /// <summary>
@@ -99,12 +99,12 @@ namespace DataAccess
             string strSql = "SELECT Account.AcMastId,Account.Pfix As AcPfix, Account.Account,SUM(Voucher.Dr) As Dr, SUM(Voucher.Cr) AS Cr "
              + "  FROM Account " + Common.Settings.dbNoLockString + " INNER JOIN  Voucher " + Common.Settings.dbNoLockString + " ON Account.AcMastId = Voucher.AcmastId "
              + " WHERE " + condiString + " group by Account.AcMastId,Account.Pfix, Account.Account order by Account.Account";
-            DataSet dataTable = new DataSet();
+            DataSet dataSet;
             DataBase accessDB = new DataBase();
             IDbConnection connection = accessDB.GetConnection();
             try
             {
-                dataTable = accessDB.ExecuteDataset(connection, CommandType.Text, strSql);
+                dataSet = accessDB.ExecuteDataset(connection, CommandType.Text, strSql);
             }
             finally
             {
@@ -112,7 +112,7 @@ namespace DataAccess
                     connection.Dispose();
             }
 
-            return dataTable;
+            return dataSet;
         }       
 
         /// <summary>
