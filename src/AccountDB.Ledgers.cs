@@ -241,7 +241,7 @@ namespace DataAccess
 
             string dbPara = Common.Settings.dbNoLockString;
             
-            string sqlQuery2 = "(SELECT Account.AcMastId,Account.Account,Account.Pname,ISNULL(" + Common.Settings.dbFuncPfix + "AcOpBal(Account.AcmastId,'" + fromDate + "','" + Common.Settings.locationInfo.yearStartDt +"','"
+            string openingBalanceQuery = "(SELECT Account.AcMastId,Account.Account,Account.Pname,ISNULL(" + Common.Settings.dbFuncPfix + "AcOpBal(Account.AcmastId,'" + fromDate + "','" + Common.Settings.locationInfo.yearStartDt +"','"
                 + strLocId + "','" + strSecId + "' ),0) AS OPBAL FROM Account " + dbPara + "  WHERE " + condiString + ") AS TOTOPBAL";
 
              string voucherCondition = "1=1";
@@ -257,7 +257,7 @@ namespace DataAccess
 
              condiString = condiString.Replace("account", "voucher");
 
-             string sqlQuery3 = "(SELECT Billmast.BillNo,Billmast.RefNo,Billmast.Dt,Billmast.BillMastId,Billmast.TNO, "
+             string drCrQuery = "(SELECT Billmast.BillNo,Billmast.RefNo,Billmast.Dt,Billmast.BillMastId,Billmast.TNO, "
                     + " Billmast.MId, Voucher.AcmastId,voucher.Dr,voucher.Cr,Voucher.Remark, ISNULL(DescACMast.Account,'') as DescAccount, "
                     + " AcSub.account as Acsubno, AcSub.ShortAc,AcSub.LocId AS AcSubLocId, VoucherBillType.Pfix as VcPfix,Narration.Narration, "
                     + " BillAdd.Name, Nomast.Abrv As NoAbrv "
@@ -275,7 +275,7 @@ namespace DataAccess
                     + " )AS TOTDRCR";
 
 
-             string sqlQuery = "SELECT TOTOPBAL.AcmastId,TOTOPBAL.Account,TOTOPBAL.opbal, TOTDRCR.* FROM " + sqlQuery2 + " LEFT OUTER JOIN " + sqlQuery3 + " ON TOTOPBAL.AcmastId = TOTDRCR.AcmastId " +
+             string sqlQuery = "SELECT TOTOPBAL.AcmastId,TOTOPBAL.Account,TOTOPBAL.opbal, TOTDRCR.* FROM " + openingBalanceQuery + " LEFT OUTER JOIN " + drCrQuery + " ON TOTOPBAL.AcmastId = TOTDRCR.AcmastId " +
              " ORDER BY TOTOPBAL.Pname,TOTDRCR.Dt,TOTDRCR.TNO";
 
             IDbConnection connection = accessDB.GetConnection();
@@ -304,7 +304,7 @@ namespace DataAccess
             }
             DataBase accessDB = new DataBase();
             condiString = condiString.Replace("voucher", "acsubsum");
-            string sqlQuery1 = "(SELECT AcSubSum.AcMastId, AcSubSum.AcHeadId, AcSubSum.AcSubId, "
+            string ledgerBalanceQuery = "(SELECT AcSubSum.AcMastId, AcSubSum.AcHeadId, AcSubSum.AcSubId, "
                           + " SUM(AcSubSum.bal) As Bal FROM AcSubSum " + Common.Settings.dbNoLockString + " "
                           + " WHERE " + condiString + " AND " + dtCondiString
                           + " GROUP BY AcSubSum.AcMastId,AcSubSum.AcHeadId, AcSubSum.AcSubId) AS LedgBalance";
@@ -316,7 +316,7 @@ namespace DataAccess
                              + " AcSub.PinCode, AcSub.AcOpenDt,AcSub.EccNo As RefNo, "
                              + " AcSub.BrPfix, AcSub.BrName, AcSub.LocId,AcSub.contactperson, "
                              + " AcSubK.NameK, AcSubK.PNameK, AcSubK.Add1K, AcSubK.Add2K, AcSubK.Add3K, AcSubK.PostK, AcSubK.SaluteK,AcSub.AcSuperId,AcSub.AcParentName,AcSub.AcParentNameK "
-                             + " FROM " + sqlQuery1
+                             + " FROM " + ledgerBalanceQuery
                           + " INNER JOIN AcSub  " + Common.Settings.dbNoLockString + "  ON LedgBalance.AcSubId = AcSub.AcmastId LEFT OUTER JOIN AcSubK  " + Common.Settings.dbNoLockString + " "
                           + "  ON AcSub.AcmastId = AcSubK.AcmastId  AND AcSubK.LANG ='" + Common.Settings.generalSetting.lang.Trim() + "' AND (AcSubK.PartyLang IS NULL OR AcSubK.PartyLang ='" + Common.Settings.generalSetting.lang.Trim() + "') "
                           + " WHERE "
@@ -404,7 +404,7 @@ namespace DataAccess
 
             string dbPara = Common.Settings.dbNoLockString;
 
-            string sqlQuery2 = "(SELECT Account.AcMastId , Account.Account,Account.AccountK,Account.AcParentPrintOrder, Account.PrintOrder,Account.Pname , " +
+            string openingBalanceQuery = "(SELECT Account.AcMastId , Account.Account,Account.AccountK,Account.AcParentPrintOrder, Account.PrintOrder,Account.Pname , " +
             "ISNULL(" + Common.Settings.dbFuncPfix + "AcOpBal(Account.AcmastId,'" + fromDate + "','" + Common.Settings.locationInfo.yearStartDt + "','" + strLocID + "','" + strSecID + "' ),0) AS OPBAL, " +
             " ISNULL(" + Common.Settings.dbFuncPfix + "AcOpCr(Account.AcmastId,'" + fromDate + "','" + Common.Settings.locationInfo.yearStartDt + "','" + strLocID + "','" + strSecID + "' ),0) AS OPCR, " +
              " ISNULL(" + Common.Settings.dbFuncPfix + "AcOpDr(Account.AcmastId,'" + fromDate + "','" + Common.Settings.locationInfo.yearStartDt + "','" + strLocID + "','" + strSecID + "' ),0) AS OPDr " + 
@@ -412,32 +412,32 @@ namespace DataAccess
             condiString;
             if (!includecash)
             {
-                sqlQuery2 += " AND Account.AcActId != '#ACACTCASH'";
+                openingBalanceQuery += " AND Account.AcActId != '#ACACTCASH'";
             }
 
-            sqlQuery2 += " ) as TOTOPBAL ";
+            openingBalanceQuery += " ) as TOTOPBAL ";
 
-            string sqlQuery3 = "(SELECT AcSum.ACMASTID,AcSum.Dt,MONTH(AcSum.Dt) as Dtm, isnull(SUM(AcSum.CR),0) AS CR, ISNULL(SUM(AcSum.DR),0) AS DR " +
+            string drCrQuery = "(SELECT AcSum.ACMASTID,AcSum.Dt,MONTH(AcSum.Dt) as Dtm, isnull(SUM(AcSum.CR),0) AS CR, ISNULL(SUM(AcSum.DR),0) AS DR " +
                        " FROM AcSum " + dbPara + "  INNER JOIN Account " + dbPara + "  ON AcSum.AcMastId = Account.AcMastId " +
                        " WHERE " + condiString + " AND AcSum.DT >='" + fromDate + "' AND AcSum.DT <= '" + toDate + "'";
 
 
             if (strLocID != "#ALL")
             {
-                sqlQuery3 = sqlQuery3 + " AND acsum.locid ='" + strLocID + "'";
+                drCrQuery = drCrQuery + " AND acsum.locid ='" + strLocID + "'";
             }
 
             if (strSecID != "#ALL")
             {
-                sqlQuery3 = sqlQuery3 + " AND acsum.SecId ='" + strSecID + "'";
+                drCrQuery = drCrQuery + " AND acsum.SecId ='" + strSecID + "'";
             }
 
-            sqlQuery3 += " GROUP BY acsum.AcmastId,AcSum.Dt,MONTH(AcSum.Dt) ) AS TOTDRCR ";
+            drCrQuery += " GROUP BY acsum.AcmastId,AcSum.Dt,MONTH(AcSum.Dt) ) AS TOTDRCR ";
 
 
             string sqlQuery = "SELECT TOTOPBAL.AcMastId,TOTOPBAL.Account,TOTOPBAL.AccountK, TOTOPBAL.OPBAL,TOTOPBAL.OPDR,TOTOPBAL.OPCR, isnull(TOTDRCR.Dt,'" + fromDate + "') AS dt, "
-            + " isnull(TOTDRCR.cr,0) as cr,isnull(TOTDRCR.dr,0) as dr, isnull(TOTDRCR.Dtm,MONTH('" + fromDate + "')) AS Dtm " + " from " + sqlQuery2
-            + " LEFT OUTER JOIN " + sqlQuery3 + " ON TOTOPBAL.AcMastId = TOTDRCR.AcMastId " +
+            + " isnull(TOTDRCR.cr,0) as cr,isnull(TOTDRCR.dr,0) as dr, isnull(TOTDRCR.Dtm,MONTH('" + fromDate + "')) AS Dtm " + " from " + openingBalanceQuery
+            + " LEFT OUTER JOIN " + drCrQuery + " ON TOTOPBAL.AcMastId = TOTDRCR.AcMastId " +
             " WHERE (TOTOPBAL.OPBAL<>0 OR isnull(TOTDRCR.cr,0) <> 0 OR isnull(TOTDRCR.dr,0)<>0) " +
             " ORDER BY TOTOPBAL.Pname,TOTDRCR.DT ";
             IDbConnection connection = accessDB.GetConnection();
